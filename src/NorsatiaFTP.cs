@@ -28,9 +28,9 @@ namespace TalviNo
                 //定义缓冲区
                 byte[] buffer = new byte[2048];
                 int i = 0;
-                // FileMode.Create replaces an existing file of the same name. SavePath and
-                // FileName are joined with a backslash, so "C:\dl" gives "C:\dl\a.txt".
-                using (FileStream fs = new FileStream(SavePath + "\\" + FileName, FileMode.Create))
+                // FileMode.Create replaces an existing file of the same name. Path.Combine joins
+                // SavePath and FileName with the system's separator, so "C:\dl" gives "C:\dl\a.txt".
+                using (FileStream fs = new FileStream(Path.Combine(SavePath, FileName), FileMode.Create))
                 {
                     // Read returns 0 only at the end of the stream, which ends the copy.
                     while ((i = ftpStream.Read(buffer, 0, buffer.Length)) > 0)//如果没有读取完，则写入另一个流，直到完成
@@ -69,7 +69,7 @@ namespace TalviNo
                 byte[] buffer = new byte[2048];
                 int i = 0;
                 // A null or empty SaveName falls back to the remote FileName.
-                using (FileStream fs = new FileStream(SavePath + "\\" + (string.IsNullOrEmpty(SaveName) ? FileName : SaveName), FileMode.Create))
+                using (FileStream fs = new FileStream(Path.Combine(SavePath, string.IsNullOrEmpty(SaveName) ? FileName : SaveName), FileMode.Create))
                 {
                     while ((i = ftpStream.Read(buffer, 0, buffer.Length)) > 0)//如果没有读取完，则写入另一个流，直到完成
                     {
