@@ -30,6 +30,9 @@ namespace TalviNo
                 int i = 0;
                 // FileMode.Create replaces an existing file of the same name. Path.Combine joins
                 // SavePath and FileName with the system's separator, so "C:\dl" gives "C:\dl\a.txt".
+                // The response and its stream are closed too, also when the file or the copy throws.
+                using (response)
+                using (ftpStream)
                 using (FileStream fs = new FileStream(Path.Combine(SavePath, FileName), FileMode.Create))
                 {
                     // Read returns 0 only at the end of the stream, which ends the copy.
@@ -69,6 +72,8 @@ namespace TalviNo
                 byte[] buffer = new byte[2048];
                 int i = 0;
                 // A null or empty SaveName falls back to the remote FileName.
+                using (response)
+                using (ftpStream)
                 using (FileStream fs = new FileStream(Path.Combine(SavePath, string.IsNullOrEmpty(SaveName) ? FileName : SaveName), FileMode.Create))
                 {
                     while ((i = ftpStream.Read(buffer, 0, buffer.Length)) > 0)//如果没有读取完，则写入另一个流，直到完成
